@@ -8,8 +8,8 @@ namespace Quaretix.ValleTra.Utils.CSSParser.Example {
     /// </summary>
     public static class Program {
         public static void Main() {
-            ImportRule import = new ImportRule(new BaseAtRule { Name = "@import", RawData = "url(\"theme.css\") layer(theme) print;" });
-            Console.WriteLine("@import: url={0} layer={1} media={2}", import.Url, import.LayerName, string.Join(", ", import.MediaQueries));
+            ImportRule import = new ImportRule(new BaseAtRule { Name = "@import", RawData = "url(\"grid.css\") layer(base) supports(display: grid) print, screen and (max-width: 400px);" });
+            Console.WriteLine("@import: url={0} layer={1} supports={2} media={3}", import.Url, import.LayerName, import.Supports, string.Join(" | ", import.MediaQueries));
 
             GoogleImportRule fonts = new GoogleImportRule(new BaseAtRule { Name = "@import", RawData = "url(https://fonts.googleapis.com/css?family=Roboto:400|Open+Sans&display=swap)" });
             fonts.Merge(new GoogleImportRule(new BaseAtRule { Name = "@import", RawData = "url(https://fonts.googleapis.com/css?family=Roboto:700|Inter)" }));

@@ -31,7 +31,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser
                     // empty string.
                     if (quotedText[quotedText.Length - 1] == charQuote)
                     {
-                        return quotedText.Substring(1, quotedText.Length - 2);
+                        return quotedText.Length > 1 ? quotedText.Substring(1, quotedText.Length - 2) : string.Empty;
                     }
                 }
                 return quotedText;

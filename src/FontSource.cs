@@ -50,6 +50,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
 
         public FontSource(string text) {
             _Source = text;
+            OtherSpecs = new Dictionary<string, string>();
             parse(text);
         }
 
@@ -112,8 +113,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                         this.Format = funcValue;
                                         break;
                                     default:
-                                        // OtherSpecs is never created here, so this needs it set
-                                        // beforehand; a repeated name makes Dictionary.Add throw.
+                                        // A repeated name makes Dictionary.Add throw.
                                         OtherSpecs.Add(funcName, funcValue);
                                         break;
                                 }

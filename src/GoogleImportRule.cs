@@ -28,7 +28,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
         }
 
         private static string parseUrl(string data) {
-            string part = data.Trim();
+            string part = data.Trim().TrimEnd(';').Trim();
             if (part.StartsWith("url(")) {
                 StringTokenizer tokenizer = new StringTokenizer(part);
                 Token token = tokenizer.Next();
@@ -42,11 +42,11 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                             partUrl = string.Empty;
                         } else if (token.Value == ")") {
                             return partUrl.Trim();
-                        } else if (token.Kind == TokenKind.QuotedString)
-                                return removeQuotes(token.Value);
-                        else
+                        } else
                             partUrl += token.Value;
 
+                    } else if (token.Kind == TokenKind.QuotedString) {
+                        return removeQuotes(token.Value);
                     } else {
                         if(!firstTokenUsed )
                             partUrl += token.Value;

@@ -48,7 +48,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
 
                 if (token.Kind == TokenKind.EOF) {
                     // Text ending without ";" or a space after the url still sets the url,
-                    // stripping a url(...) wrapper.
+                    // stripping a url(...) wrapper; a pending layer or media query is kept too.
                     if (parserState == EnumParserState.url) {
                         //nejspíš vyloženě url ve tvaru url(a) s jednou funkcí url. Tedy zbytek je místo
                         if (!string.IsNullOrEmpty(part) && string.IsNullOrEmpty(Url ) ) {     
@@ -58,9 +58,11 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
 
                             this.Url = CssString.UnescapeString(url); 
                         }
-                    } else if(parserState == EnumParserState.mediaQuery){
-                        if(!string.IsNullOrEmpty(part))
-                            MediaQueries.Add(part);
+                    } else if (parserState == EnumParserState.nextpart && part == "layer") {
+                        this.DefaultLayer = true;
+                    } else if(parserState == EnumParserState.mediaQuery || parserState == EnumParserState.nextpart){
+                        if(!string.IsNullOrWhiteSpace(part))
+                            MediaQueries.Add(part.Trim());
                     }
 
                     return;
@@ -97,18 +99,17 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                 }
                             }
                         } else if (token.Kind == TokenKind.Symbol) {
-                            // A bare string url followed directly by ";" is not stored here, and
-                            // the constructor then throws for a missing url.
                             if (token.Value == ";") {
                                 //nejspíš vyloženě url ve tvaru url(url) s jednou funkcí url. Tedy zbytek je místo
                                 if (!string.IsNullOrEmpty(part)) {
                                     part = part.Trim();
+                                    string url = part;
                                     if (part.StartsWith("url(") && part.EndsWith(")")) {
-                                        string url = part.Substring(4, part.Length - 5).Trim();
-                                        this.Url = CssString.UnescapeString(url);
-                                        parserState = EnumParserState.nextpart;
-                                        part = string.Empty;
+                                        url = part.Substring(4, part.Length - 5).Trim();
                                     }
+                                    this.Url = CssString.UnescapeString(url);
+                                    parserState = EnumParserState.nextpart;
+                                    part = string.Empty;
                                 }
                                 return;
                             }
@@ -151,11 +152,15 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                 }
                             }
                         } else if (token.Kind == TokenKind.WhiteSpace) {
-                            // Whitespace moves to media parsing and drops the pending text, so
-                            // "layer" must be followed directly by "(" or ";" to be seen.
+                            // A bare "layer" before a space is the anonymous layer; a space after
+                            // other text starts a media query and keeps that text.
+                            if (part == "layer") {
+                                this.DefaultLayer = true;
+                                part = string.Empty;
+                            }
+                            if (string.IsNullOrEmpty(part))
+                                break;
                             parserState = EnumParserState.mediaQuery;
-                            part = string.Empty;
-                            break;
                         }
                         part += token.Value;
                         break;
@@ -182,7 +187,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                 break;
                             } else if ((token.Value == ")") || (token.Value == "]") || (token.Value == "}")) {
                                 // A closer that does not match the top of the stack and is not the
-                                // final ")" is dropped from the text.
+                                // final ")" is kept as text.
                                 if (stackBrackets.Count > 0 && token.Value[0] == CSSParser.GetOppositeBracket(stackBrackets.Peek())) {
                                     stackBrackets.Pop();
                                     part += token.Value;
@@ -195,8 +200,8 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                 }
 
                             }
-                        } else
-                            part += token.Value;
+                        }
+                        part += token.Value;
                         break;
 
                     case EnumParserState.mediaQuery:
@@ -217,17 +222,18 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                             // such as "(min-width: 1px)" don't split it.
                             if (stackBrackets.Count == 0) {
                                 if (token.Value == ";") {
-                                    if (!string.IsNullOrEmpty(part))
-                                        this.MediaQueries.Add(part);
+                                    if (!string.IsNullOrWhiteSpace(part))
+                                        this.MediaQueries.Add(part.Trim());
                                     return;
                                 } else if (token.Value == ",") {
-                                    if (!string.IsNullOrEmpty(part))
-                                        this.MediaQueries.Add(part);
+                                    if (!string.IsNullOrWhiteSpace(part))
+                                        this.MediaQueries.Add(part.Trim());
                                     part = string.Empty;
+                                    break;
                                 }
                             }
-                        } else
-                            part += token.Value;
+                        }
+                        part += token.Value;
                         break;
                 }
             }

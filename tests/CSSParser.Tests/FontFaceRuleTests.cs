@@ -34,10 +34,11 @@ namespace Quaretix.ValleTra.Utils.CSSParser.Tests {
             Assert.Null(quoted.LocalIdent);
             Assert.Equal("Open Sans", new FontSource("local(Open Sans)").LocalIdent);
 
-            FontSource url = new FontSource("url(fonts/a-b.woff2) format(woff2) tech(variations)");
+            FontSource url = new FontSource("url(fonts/a-b.woff2) format(woff2) tech(variations) foo(bar)");
             Assert.Equal("fonts/a-b.woff2", url.Url);
             Assert.Equal("woff2", url.Format);
             Assert.Equal("variations", url.Tech);
+            Assert.Equal("bar", url.OtherSpecs["foo"]);
 
             Assert.Throws<CSSFontFaceFormatException>(() => new FontSource("(a.woff)"));
         }
