@@ -259,13 +259,14 @@ namespace Quaretix.ValleTra.Utils.CSSParser {
                                 if (!thisElements[i].EqualsValue(originalElements[i])
                                     || !thisElements[i].EqualsSource(originalElements[i])) {
                                         list.AddRange(thisElements);
+                                    // A reported group has no unchanged urls.
+                                    if (unchangedUrls != null)
+                                        unchangedUrls.RemoveAll(thisElements.Contains);
                                     break;
                                 }
-                                // This tests the first element of the group on every matching
-                                // iteration, so it can be added more than once.
                                 if (unchangedUrls != null) {
-                                    if (element.RawValue.Contains("url(") && !element.RawValue.Contains("url(data:"))
-                                        unchangedUrls.Add(element);
+                                    if (thisElements[i].RawValue.Contains("url(") && !thisElements[i].RawValue.Contains("url(data:"))
+                                        unchangedUrls.Add(thisElements[i]);
                                 }
                             }
                         }

@@ -91,9 +91,10 @@ namespace Quaretix.ValleTra.Utils.CSSParser
 
                             string codeStr = escapedText.Substring(codeStartIndex, codeCount);
                             int unicodeIdentifier = Int32.Parse(codeStr, System.Globalization.NumberStyles.HexNumber);
-                            // Code points above 0x10FFFF or in the surrogate range make
-                            // ConvertFromUtf32 throw, e.g. "\D800" or "\110000".
-                            sb.Append(Char.ConvertFromUtf32(unicodeIdentifier));
+                            // Code points above 0x10FFFF or in the surrogate range give U+FFFD,
+                            // e.g. "\D800" or "\110000".
+                            sb.Append(unicodeIdentifier > 0x10FFFF || (unicodeIdentifier >= 0xD800 && unicodeIdentifier <= 0xDFFF)
+                                ? "\uFFFD" : Char.ConvertFromUtf32(unicodeIdentifier));
 
                             // One whitespace after a hex escape ends it and is consumed, so "\41
                             // B" gives "AB".

@@ -46,9 +46,9 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                 if (token.Kind == TokenKind.EOF) {
                     if (!(string.IsNullOrEmpty(propertyName) || string.IsNullOrEmpty(propertyValue))) {
                         if (propertyName.ToLower() != "src") {
-                            // Dictionary.Add throws when a property name repeats, and names keep
-                            // their original case.
-                            FontProperties.Add(propertyName, propertyValue.Trim());
+                            // A repeated property name keeps the last value, and names keep their
+                            // original case.
+                            FontProperties[propertyName] = propertyValue.Trim();
                         } else {
                             if (!string.IsNullOrEmpty(propertyValue)) {
                                 FontSource source2add = new FontSource(propertyValue.Trim());
@@ -90,7 +90,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                             // Here, unlike at EOF, a non-src property with an empty value is still
                             // stored, as an empty string.
                             if (propertyName.ToLower() != "src") {
-                                FontProperties.Add(propertyName, propertyValue.Trim());
+                                FontProperties[propertyName] = propertyValue.Trim();
                             } else {
                                 if (!string.IsNullOrEmpty(propertyValue)) {
                                     FontSource source2add = new FontSource(propertyValue.Trim());

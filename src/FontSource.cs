@@ -90,13 +90,13 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                         if (token.Value == ")") {
                             if (firstItemFinished==false) {
                                 //pokud už je nadefinován způsob druhu zdroje, nastavím ho
-                                if (funcName == "local") {
+                                if (funcName.ToLower() == "local") {
                                     this.SrcType = EnumSrcType.local;
                                     if (isFunctionQuoted)
                                         this.LocalString = funcValue;
                                     else
                                         this.LocalIdent = funcValue;
-                                } else if (funcName == "url") {
+                                } else if (funcName.ToLower() == "url") {
                                     this.SrcType = EnumSrcType.url;
                                     this.Url = CssString.UnescapeString(funcValue);
                                 } else {

@@ -17,6 +17,8 @@ namespace Quaretix.ValleTra.Utils.CSSParser.Tests {
             Assert.Equal(EnumSrcType.local, rule.Sources[0].SrcType);
             Assert.Equal(EnumSrcType.url, rule.Sources[1].SrcType);
             Assert.Equal("/fonts/OpenSans.woff2", rule.Sources[1].Url);
+
+            Assert.Equal("700", fontFace("font-weight: 400; font-weight: 700;").FontProperties["font-weight"]);
         }
 
         [Theory]
