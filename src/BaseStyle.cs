@@ -271,8 +271,8 @@ namespace Quaretix.ValleTra.Utils.CSSParser {
                             }
                         }
                     } else {
-                        BaseElement orignElement = originalStyle.GetElement(element.Name);
-                        if (orignElement == null || !element.EqualsValue(orignElement) || !element.EqualsSource(orignElement)) {
+                        BaseElement originalElement = originalStyle.GetElement(element.Name);
+                        if (originalElement == null || !element.EqualsValue(originalElement) || !element.EqualsSource(originalElement)) {
                             list.Add(element);
                         } else {
                             if (unchangedUrls != null) {

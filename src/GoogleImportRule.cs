@@ -181,18 +181,18 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
 
         private void updateUrl() {
             if (Families != null) {
-                string newFamiliyPart = string.Empty;
+                string newFamilyPart = string.Empty;
                 foreach (string newFamily in Families) {
-                    if (!string.IsNullOrEmpty(newFamiliyPart))
-                        newFamiliyPart += "|";
-                    newFamiliyPart += newFamily.Replace(' ', '+');
+                    if (!string.IsNullOrEmpty(newFamilyPart))
+                        newFamilyPart += "|";
+                    newFamilyPart += newFamily.Replace(' ', '+');
                 }
                 if (!string.IsNullOrEmpty(OtherQueryParts))
-                    newFamiliyPart += "&" + OtherQueryParts;
+                    newFamilyPart += "&" + OtherQueryParts;
 
                 // The url is rebuilt with a fixed host and the css path, so any other original
                 // host or path is replaced.
-                this.Url = "https://fonts.googleapis.com/css?family=" + newFamiliyPart;
+                this.Url = "https://fonts.googleapis.com/css?family=" + newFamilyPart;
             }
         }
 
