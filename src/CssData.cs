@@ -144,10 +144,9 @@ namespace Quaretix.ValleTra.Utils.CSSParser
                 System.Xml.XmlNodeList l = nDataNode.SelectNodes("*");
                 foreach (System.Xml.XmlNode n in l)
                 {
-                    Object o = n.InnerText;
                     // Dictionary.Add throws on a repeated child element name, including names
                     // differing only in case.
-                    Parameters.Add(n.Name.ToLower(), o);
+                    Parameters.Add(n.Name.ToLower(), n.InnerText);
                 }
             }
         }

@@ -51,8 +51,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                             FontProperties[propertyName] = propertyValue.Trim();
                         } else {
                             if (!string.IsNullOrEmpty(propertyValue)) {
-                                FontSource source2add = new FontSource(propertyValue.Trim());
-                                Sources.Add(source2add);
+                                Sources.Add(new FontSource(propertyValue.Trim()));
                             }
                         }
                     }
@@ -93,8 +92,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                                 FontProperties[propertyName] = propertyValue.Trim();
                             } else {
                                 if (!string.IsNullOrEmpty(propertyValue)) {
-                                    FontSource source2add = new FontSource(propertyValue.Trim());
-                                    Sources.Add(source2add);
+                                    Sources.Add(new FontSource(propertyValue.Trim()));
                                 }
                             }
 
@@ -105,8 +103,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                         } else if (token.Value == ",") {
                             //u src lze specifikovat více zdrojů. Jsou odděleny ",", kterou ale v hodnotách jako jsou url(...) rozdělovat nesmím
                             if (propertyName.ToLower() == "src") {
-                                FontSource source2add = new FontSource(propertyValue.Trim());
-                                Sources.Add(source2add);
+                                Sources.Add(new FontSource(propertyValue.Trim()));
 
                                 //u font aliasu obsahuje druhá strana defici druhého aliasu stejné font face. Tedy jen přidám další zdroj do src atributu
                                 propertyValue = string.Empty;

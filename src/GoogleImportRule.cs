@@ -56,8 +56,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                 }
                 return removeQuotes(partUrl);
             } else {
-                part = removeQuotes(part);
-                return part;
+                return removeQuotes(part);
             }
         }
 
@@ -135,9 +134,8 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
                 string[] forms;
                 string name = splitFamilyNameForms(family, out forms);
                 for (int i = 0; i < Families.Count; i++) {
-                    string toCompare = Families[i];
                     string[] toCompareForms;
-                    string toCompareName = splitFamilyNameForms(toCompare, out toCompareForms);
+                    string toCompareName = splitFamilyNameForms(Families[i], out toCompareForms);
                     if (toCompareName == name)
                         return i;
                 }
@@ -153,7 +151,7 @@ namespace Quaretix.ValleTra.Utils.CSSParser{
             string[] forms1;
             string[] forms2;
             string name = splitFamilyNameForms(family1, out forms1);
-            string name2 = splitFamilyNameForms(family2, out forms2);
+            splitFamilyNameForms(family2, out forms2);
             if ((forms1 == null || forms1.Length == 0) && (forms2 == null || forms2.Length == 0))
                 return family1;
 
